@@ -56,7 +56,7 @@ namespace Telviro.Common.Base.CoreUtils
         /// <exception cref="InvalidOperationException">zawsze</exception>
         public static void Impossible( string i_sFormat, params object[] i_oArgs )
         {
-            throw new InvalidOperationException( string.Format( i_sFormat, i_oArgs ) );
+            Assert( false, i_sFormat, i_oArgs );
         }
     }
 }
