@@ -157,16 +157,15 @@ namespace Telviro.Common.Base.Collections
         /// </summary>
         public void ResetChangesFlag()
         {
-            // Not under the lock; a set running in parallel can mark an element changed and then
-            // have the flag cleared here.
-            m_bChanged = false;
-
-            // Walks the live table while unlocked, so a concurrent add can make the enumerator
-            // throw.
-            foreach ( DictionaryEntry deElement in m_htParams )
+            lock ( m_oLockObject )
             {
-                CElement oElement = (CElement)deElement.Value;
-                oElement.ResetChangedFlag();
+                m_bChanged = false;
+
+                foreach ( DictionaryEntry deElement in m_htParams )
+                {
+                    CElement oElement = (CElement)deElement.Value;
+                    oElement.ResetChangedFlag();
+                }
             }
         }
 
@@ -446,9 +445,8 @@ namespace Telviro.Common.Base.Collections
             /// <returns>true jesli wartosc zostala zmieniona</returns>
             public bool SetSensitive( object i_oParam )
             {
-                // A null current value is always replaced, even by null, and that counts as a
-                // change; the comparison uses the stored value's Equals.
-                if ( m_oParam != null && m_oParam.Equals( i_oParam ) )
+                // Two nulls are equal; otherwise the comparison uses the stored value's Equals.
+                if ( m_oParam == null ? i_oParam == null : m_oParam.Equals( i_oParam ) )
                 {
                     return false;
                 }

@@ -132,9 +132,7 @@ namespace Telviro.Common.Base.Collections
                 return i_oId;
             }
 
-            // ToUpper uses the current culture, so the same string may map to a different key
-            // under a different culture.
-            return s.ToUpper();
+            return s.ToUpperInvariant();
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Threading;
 using Telviro.Common.Base.Collections;
 using Telviro.Common.Base.CoreUtils;
 using Xunit;
@@ -91,6 +92,21 @@ namespace Telviro.Common.Base.Tests
             }
             Assert.Equal( 2, htSeen.Count );
             Assert.Equal( 1, htSeen[ "a" ] );
+
+            // A reset walks the parameters while another thread keeps adding them.
+            Thread oAdder = new Thread( () =>
+            {
+                for ( int i = 0;i < 20000;i++ )
+                {
+                    oParams.AddParam( i, i );
+                }
+            } );
+            oAdder.Start();
+            while ( oAdder.IsAlive )
+            {
+                oParams.ResetChangesFlag();
+            }
+            oAdder.Join();
         }
 
         [Fact]
