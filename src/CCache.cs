@@ -27,7 +27,7 @@ namespace Telviro.Common.Base.Collections
         /// </summary>
         /// <param name="i_nId">Klucz unikalnie identyfikujacy dodawany obiekt</param>
         /// <param name="i_oData">Dodawany obiekt</param>
-        /// <exception cref="CUfxInvalidArgumentException">i_oData jest nullem</exception>
+        /// <exception cref="CInvalidArgumentException">i_oData jest nullem</exception>
         public void Put( int i_nId, object i_oData )
         {
             CUfxAssert.IsNotNull( i_oData );

@@ -24,7 +24,7 @@ namespace Telviro.Common.Base.Collections
         /// Create new CSignaledQueue, filled with elements in i_oCollection.
         /// </summary>
         /// <param name="i_oCollection"></param>
-        /// <exception cref="CUfxInvalidArgumentException">when i_oCollection is null</exception>
+        /// <exception cref="CInvalidArgumentException">when i_oCollection is null</exception>
         public CSignaledQueue( ICollection i_oCollection )
         {
             CUfxAssert.IsNotNull( i_oCollection );
@@ -37,7 +37,7 @@ namespace Telviro.Common.Base.Collections
         /// <summary>
         /// Konstruktor inicjujący kolejkę podanym eventem
         /// </summary>
-        /// <exception cref="CUfxInvalidArgumentException">when i_oEvent is null</exception>
+        /// <exception cref="CInvalidArgumentException">when i_oEvent is null</exception>
         public CSignaledQueue( int i_nCapacity, AutoResetEvent i_oEvent )
         {
             CUfxAssert.IsNotNegative( i_nCapacity );
@@ -51,7 +51,7 @@ namespace Telviro.Common.Base.Collections
         /// <summary>
         /// Konstruktor inicjujący dodatkowo kolejkę danymi
         /// </summary>
-        /// <exception cref="CUfxCheckFailedException">when i_oEvent or i_oCollection is null</exception>
+        /// <exception cref="CInvalidArgumentException">when i_oEvent or i_oCollection is null</exception>
         public CSignaledQueue( ICollection i_oCollection, AutoResetEvent i_oEvent )
         {
             CUfxAssert.IsNotNull( i_oCollection );
@@ -85,8 +85,8 @@ namespace Telviro.Common.Base.Collections
         /// Funkcja szeregujaca zdarzenie i zwiekszajaca rozmiar kolejki
         /// </summary>
         /// <param name="i_oData">zdarzenie</param>
-        /// <exception cref="CWrongPreconditionException">kiedy kolejka nie jest zainicjowana</exception>
-        /// <exception cref="CUfxInvalidArgumentException">kiedy i_oData jest nullem</exception>
+        /// <exception cref="CInvalidArgumentException">kiedy kolejka nie jest zainicjowana</exception>
+        /// <exception cref="CInvalidArgumentException">kiedy i_oData jest nullem</exception>
         public void PutObject( object i_oData )
         {
             // Wymog zainicjowania kolejki
@@ -117,7 +117,7 @@ namespace Telviro.Common.Base.Collections
         /// <summary>
         /// Funkcja zwracajaca pierwsze w kolejce niewykonane zdarzenie
         /// </summary>
-        /// <exception cref="CUfxInvalidArgumentException">kiedy kolejka nie jest zainicjowana</exception>
+        /// <exception cref="CInvalidArgumentException">kiedy kolejka nie jest zainicjowana</exception>
         /// <returns>zdarzenie w kolejce</returns>
         public object GetObject()
         {
@@ -151,7 +151,7 @@ namespace Telviro.Common.Base.Collections
         /// Funkcja zwracajaca pierwsze w kolejce niewykonane zdarzenie.
         /// Uwaga: w odróżnieniu od GetObject obiekt zostaje referencją wskazującą zdarzenie i niejest usuwany z kolejki.
         /// </summary>
-        /// <exception cref="CUfxInvalidArgumentException">kiedy kolejka nie jest zainicjowana</exception>
+        /// <exception cref="CInvalidArgumentException">kiedy kolejka nie jest zainicjowana</exception>
         /// <returns>zdarzenie w kolejce</returns>
         public object PeekObject()
         {
@@ -177,7 +177,7 @@ namespace Telviro.Common.Base.Collections
         /// Funkcja zwraca wszystkie elementy znajdujace sie w kolejce, kasuje je z kolejki i kasuje status
         /// </summary>
         /// <param name="o_oObjects">arrayliste wszystkich elementow kolejki</param>
-        /// <exception cref="CUfxInvalidArgumentException">kiedy o_oObjects jest nullem</exception>
+        /// <exception cref="CInvalidArgumentException">kiedy o_oObjects jest nullem</exception>
         public void GetAllObjects( ArrayList o_oObjects )
         {
             CUfxAssert.IsNotNull( o_oObjects );

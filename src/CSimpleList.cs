@@ -51,7 +51,7 @@ namespace Telviro.Common.Base.Collections
         /// Adds element at end of list.
         /// </summary>
         /// <param name="i_oElement">element to add</param>
-        /// <exception cref="CUfxCheckFailedException">i_oElement is null</exception>
+        /// <exception cref="CInvalidArgumentException">i_oElement is null</exception>
         public void Append( object i_oElement )
         {
             CUfxAssert.IsNotNull( i_oElement );
@@ -67,7 +67,7 @@ namespace Telviro.Common.Base.Collections
         /// Adds elements at end of list.
         /// </summary>
         /// <param name="i_oElements">elements to add</param>
-        /// <exception cref="CUfxCheckFailedException">if i_oElements is null</exception>
+        /// <exception cref="CInvalidArgumentException">if i_oElements is null</exception>
         public void Append( object[] i_oElements )
         {
             CUfxAssert.IsNotNull( i_oElements );
@@ -82,7 +82,7 @@ namespace Telviro.Common.Base.Collections
         /// Clear list and adds given elements.
         /// </summary>
         /// <param name="i_oElements">elements to add</param>
-        /// <exception cref="CUfxCheckFailedException">if i_oElements is null</exception>
+        /// <exception cref="CInvalidArgumentException">if i_oElements is null</exception>
         public void Fill( object[] i_oElements )
         {
             CUfxAssert.IsNotNull( i_oElements );
@@ -208,7 +208,7 @@ namespace Telviro.Common.Base.Collections
         /// Adds elements at end of list. NOT Thread safe!!!
         /// </summary>
         /// <param name="i_oElements">elements to add</param>
-        /// <exception cref="CUfxCheckFailedException">if i_oElements is null</exception>
+        /// <exception cref="CInvalidArgumentException">if i_oElements is null</exception>
         private void AppendPrv( object[] i_oElements )
         {
             CUfxAssert.IsNotNull( i_oElements );

@@ -16,7 +16,7 @@ namespace Telviro.Common.Base.Collections
         /// </summary>
         /// <param name="i_oStartElement">initial element</param>
         /// <param name="i_oEndElement">final  element</param>
-        /// <exception cref="CCheckFailedException">when initial or final element is null</exception>
+        /// <exception cref="CInvalidArgumentException">when initial or final element is null</exception>
         public void AddRoute( object i_oStartElement, object i_oEndElement )
         {
             // check for key
@@ -47,7 +47,7 @@ namespace Telviro.Common.Base.Collections
         /// </summary>
         /// <param name="i_oStartElement">initial element</param>
         /// <param name="i_oEndElement">final  element</param>
-        /// <exception cref="CCheckFailedException">when initial or final element is null</exception>
+        /// <exception cref="CInvalidArgumentException">when initial or final element is null</exception>
         public bool CheckRoute( object i_oStartElement, object i_oEndElement )
         {
             // check for key
@@ -77,7 +77,7 @@ namespace Telviro.Common.Base.Collections
         /// <summary>
         /// Returns list of elements
         /// </summary>
-        /// <exception cref="CCheckFailedException">when param is null</exception>
+        /// <exception cref="CInvalidArgumentException">when param is null</exception>
         private ArrayList GetList( object i_oStartElement )
         {
             // Callers must already hold m_oLockObject; GetList itself takes no lock.
