@@ -167,9 +167,7 @@ namespace Telviro.Common.Base.Collections
                 }
 
                 // pobranie pierwszego zdarzenia
-                object oEvent = m_oQueue.Peek();
-
-                return oEvent;
+                return m_oQueue.Peek();
             }
         }
 
